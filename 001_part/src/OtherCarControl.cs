@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class OtherCarControl : MonoBehaviour {
+	public float speed = 5;
+}
