@@ -1,6 +1,7 @@
 using UnityEngine;
 
 public partial class ScaleTextureInstructions : MonoBehaviour {
+	GUITexture myGUITexture;
 
 	void Awake() {
 		myGUITexture = this.gameObject.GetComponent("GUITexture") as GUITexture;
