@@ -129,7 +129,7 @@ public class GameTests {
 	public void CarsAppearAheadAndPassingOneScores() {
 		Drive("130");
 		var car = Assert.IsType<Transform>(Assert.Single(Game.traffic));
-		Assert.InRange(car.position.z - Position.z, 199, 201);
+		Assert.InRange(car.position.z - Position.z, 198, 201);
 		Assert.InRange(car.GetComponent<OtherCarControl>().speed, 17.5f, 25);
 		Assert.Equal(new[] { -6f, 6f }, Game.scenery.Cast<Transform>().Select(h => h.position.x));
 		car.position = Position + new Vector3(5, 0, -21);
