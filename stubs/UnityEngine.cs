@@ -17,7 +17,7 @@ namespace UnityEngine {
 			Kill(g);
 			Engine.all.RemoveAll(o => o.destroyed);
 		}
-		internal static void Kill(GameObject g) {
+		static void Kill(GameObject g) {
 			g.destroyed = true;
 			g.components.ForEach(c => c.destroyed = true);
 			g.transform.children.ForEach(t => Kill(t.gameObject));
@@ -212,16 +212,14 @@ namespace UnityEngine {
 
 		public static void Start(string scene) {
 			PlayerPrefs.Load();
-			all.ForEach(Object.Kill);
-			all.Clear();
+			all.ToList().ForEach(Object.Destroy);
 			Time.timeScale = 1;
 			AudioListener.pause = false;
 			Load(scene);
 		}
 
 		static void Load(string scene) {
-			all.Where(o => !o.kept && o.transform.parent == null).ToList().ForEach(Object.Kill);
-			all.RemoveAll(o => o.destroyed);
+			all.Where(o => !o.kept && o.transform.parent == null).ToList().ForEach(Object.Destroy);
 			routines.Clear();
 			Application.loadedLevelName = scene;
 			Application.next = null;
