@@ -220,7 +220,6 @@ namespace UnityEngine {
 
 		static void Load(string scene) {
 			all.Where(o => !o.kept && o.transform.parent == null).ToList().ForEach(Object.Destroy);
-			routines.Clear();
 			Application.loadedLevelName = scene;
 			Application.next = null;
 			Console.WriteLine("scene: " + scene);
