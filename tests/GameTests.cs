@@ -253,7 +253,7 @@ public class GameTests {
 		Drive("191");
 		Assert.True(Find<AudioSource>("Score").isPlaying);
 		Assert.Equal(40, Find<GUIText>("Score").fontSize);
-		Assert.Equal("(53.3, 160, 853.3, 640)", Game.instructions.guiTexture.pixelInset.ToString());
+		Assert.Equal("(53.3, 0, 853.3, 640)", Game.instructions.guiTexture.pixelInset.ToString());
 		Assert.True(Game.instructions.active);
 		Host.Play("");
 		Assert.False(Game.instructions.active);

@@ -31,6 +31,6 @@ public partial class ScaleTextureInstructions : MonoBehaviour {
 		float imgX = (scrWidth / 2) - ((float)newImgWidth / 2f);
 		
 		// Resize like this:				xLeft				 yTop				newWidth		 newHeight
-		myGUITexture.pixelInset = new Rect(imgX, (Screen.height / 4), newImgWidth, newImgHeight);
+		myGUITexture.pixelInset = new Rect(imgX, (scrHeight / 2) - ((float)newImgHeight / 2f), newImgWidth, newImgHeight);
 	}
 }
