@@ -17,11 +17,6 @@ public class GameOverControl : MonoBehaviour {
 	IEnumerator Start () {
 		score = PlayerPrefs.GetInt("Score");
 		highScore = PlayerPrefs.GetInt("HighScore");
-		
-		if(score == 0)
-			score =0;
-		if(highScore == 0)
-			highScore =0;
 
 		
 		loading = false;
@@ -48,10 +43,9 @@ public class GameOverControl : MonoBehaviour {
 	
 	void OnGUI () 
 	{
-		bool truth = true;
 		GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), backgroundTexture, ScaleMode.StretchToFill, false, 0);
 		
-		if(displayLabel == truth)
+		if(displayLabel)
 			GUI.Label( new Rect(Screen.width * 0.7f ,Screen.height/8,400 * Screen.width/2048,400 * Screen.height/1536),string.Empty+score, customScoreLabel);
 		
 		GUI.Label( new Rect(Screen.width * 0.7f ,Screen.height/3,400 * Screen.width/2048,400 * Screen.height/1536),string.Empty+highScore, customScoreLabel);
