@@ -120,18 +120,15 @@ public class GameController : MonoBehaviour {
 		//Terrain position
 		if(player.position.z > terrain1.position.z + 210)
 		{
-			var transposition = terrain1.position.z + 400;
-
 			var position = terrain1.position;
-			position.z = transposition;
+			position.z += 400;
 			terrain1.position = position;
 		}
 
 		if(player.position.z > terrain2.position.z + 210)
 		{
-			var transposition2 = terrain2.position.z + 400;
 			var position2 = terrain2.position;
-			position2.z = transposition2;
+			position2.z += 400;
 			terrain2.position = position2;
 		}
 		
@@ -157,9 +154,9 @@ public class GameController : MonoBehaviour {
 			TogglePause();
 	}
 	
-	public void DestroyObj(Transform obstacle) {
-		pickups.Remove(obstacle);
-		Destroy(obstacle.gameObject);
+	public void DestroyObj(Transform pickup) {
+		pickups.Remove(pickup);
+		Destroy(pickup.gameObject);
 		
 		(GetComponent(typeof(AudioSource)) as AudioSource).Play();
 		AddScore(10);
@@ -170,17 +167,17 @@ public class GameController : MonoBehaviour {
 	//Generate a random traffic car.
 	public void AddOtherTrafficCar()
 	{
-		Transform toSpawn = (Transform)otherCars[Random.Range(0, otherCars.Length)];
-		Transform temp = (Transform) Instantiate(toSpawn, new Vector3(transform.position.x - 5+ (.1f * Random.Range(0,100)) , transform.position.y, player.position.z + 200), transform.rotation);
-		traffic.Add(temp);
+		Transform toSpawn = otherCars[Random.Range(0, otherCars.Length)];
+		Transform newCar = (Transform) Instantiate(toSpawn, new Vector3(transform.position.x - 5+ (.1f * Random.Range(0,100)) , transform.position.y, player.position.z + 200), transform.rotation);
+		traffic.Add(newCar);
 		
-		(temp.GetComponent(typeof(OtherCarControl)) as OtherCarControl).speed = otherCarSpeed * Random.Range(0.7f,1);
+		(newCar.GetComponent(typeof(OtherCarControl)) as OtherCarControl).speed = otherCarSpeed * Random.Range(0.7f,1);
 		
-		Transform hatTemp = (Transform) Instantiate(hat, new Vector3(transform.position.x - 6 , transform.position.y, player.position.z + 200), transform.rotation);
-		scenery.Add(hatTemp);
+		Transform newHat = (Transform) Instantiate(hat, new Vector3(transform.position.x - 6 , transform.position.y, player.position.z + 200), transform.rotation);
+		scenery.Add(newHat);
 		
-		hatTemp = (Transform) Instantiate(hat, new Vector3(transform.position.x + 6 , transform.position.y, player.position.z + 200), transform.rotation);
-		scenery.Add(hatTemp);
+		newHat = (Transform) Instantiate(hat, new Vector3(transform.position.x + 6 , transform.position.y, player.position.z + 200), transform.rotation);
+		scenery.Add(newHat);
 	}
 	
 	//Generates pickups, power-ups and chickens.
@@ -199,8 +196,6 @@ public class GameController : MonoBehaviour {
 				toX = 5;
 			if(toX < transform.position.x-5)
 				toX = -5;
-			
-			itemToAdd = null;
 			
 			itemToAdd = (Transform) Instantiate(pickup1, new Vector3(toX, transform.position.y, player.position.z + 200 + i* 20f), transform.rotation);
 			
