@@ -25,11 +25,9 @@ public class PlayerControl : MonoBehaviour {
 		if(Input.GetKey("d"))
 			nextTurnCar = baseTurningSpeed;
 		
-		int accelerationTurn = 0;
 		float effectiveAcceleration = iPhoneInput.acceleration.x;
 		if(Mathf.Abs(effectiveAcceleration) > moveThreshold) {
-			accelerationTurn = (int)(effectiveAcceleration * baseTurningSpeed * 2);            
-			nextTurnCar = accelerationTurn;
+			nextTurnCar = (int)(effectiveAcceleration * baseTurningSpeed * 2);
 		}
 		
 		//Acelerate.
@@ -47,17 +45,15 @@ public class PlayerControl : MonoBehaviour {
 			
 				transform.Find("Flames").active = true;
 			
-				float newPos = -4.56f;
 				var cam = transform.Find("Main Camera").localPosition;
-				cam.z = newPos;
+				cam.z = -4.56f;
 				transform.Find("Main Camera").localPosition = cam;
 			
 		}
 		else{
 				transform.Find("Flames").active = false;
-				float newPos =-3.56f;
 				var cam =  transform.Find("Main Camera").localPosition;
-				cam.z = newPos;
+				cam.z = -3.56f;
 				transform.Find("Main Camera").localPosition = cam;
 		}
 		

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public partial class ScaleTextureInstructions : MonoBehaviour {
+public class ScaleTextureInstructions : MonoBehaviour {
 	GUITexture myGUITexture;
 
 	void Awake() {
@@ -14,23 +14,23 @@ public partial class ScaleTextureInstructions : MonoBehaviour {
 		int scrHeight  = Screen.height;
 		int scrWidth   = Screen.width;
 		
-		float scrAspect = ((float)scrWidth / (float) scrHeight);
-		float imgAspect = ((float)imgWidth / (float)imgHeight);
+		float scrAspect = ((float)scrWidth / scrHeight);
+		float imgAspect = ((float)imgWidth / imgHeight);
 		
 		float newImgHeight;
 		float newImgWidth;
 		
 		if (imgAspect <= scrAspect) {
-			newImgHeight = (float)scrHeight;
+			newImgHeight = scrHeight;
 			newImgWidth = scrHeight * imgAspect;
 		} else {
-			newImgWidth = (float)scrWidth;
-			newImgHeight = (float)newImgWidth / imgAspect;
+			newImgWidth = scrWidth;
+			newImgHeight = newImgWidth / imgAspect;
 		}
 		
-		float imgX = (scrWidth / 2) - ((float)newImgWidth / 2f);
+		float imgX = (scrWidth / 2) - (newImgWidth / 2f);
 		
 		// Resize like this:				xLeft				 yTop				newWidth		 newHeight
-		myGUITexture.pixelInset = new Rect(imgX, (scrHeight / 2) - ((float)newImgHeight / 2f), newImgWidth, newImgHeight);
+		myGUITexture.pixelInset = new Rect(imgX, (scrHeight / 2) - (newImgHeight / 2f), newImgWidth, newImgHeight);
 	}
 }
